@@ -1,4 +1,3 @@
-using SunnyUI;
 using System;
 using System.ComponentModel;
 using System.Drawing;
@@ -36,12 +35,12 @@ namespace OCR.Controls
         public delegate void SetICS(bool ISC);
 
         [Description("设置终端是否在截图状态")]
-        public event SetICS SetICSEvent;
+        public event global::OCR.Controls.SetICS SetICSEvent;
 
         public delegate void SetImagePath(string ImagePath);
 
         [Description("设置OCR识别的图片路径")]
-        public event SetImagePath SetImagePathEvent;
+        public event global::OCR.Controls.SetImagePath SetImagePathEvent;
 
         public Catch()
         {

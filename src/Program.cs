@@ -1,0 +1,17 @@
+using OCR.Forms;
+using System;
+using System.Windows.Forms;
+
+namespace OCR
+{
+    static class Program
+    {
+        [STAThread]
+        static void Main()
+        {
+            Application.EnableVisualStyles();
+            Application.SetCompatibleTextRenderingDefault(false);
+            Application.Run(new FMain());
+        }
+    }
+}
