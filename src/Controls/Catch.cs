@@ -242,7 +242,7 @@ namespace OCR.Controls
                     // it shifts 71px to the left.
                     if (rect.Y < 16)
                     {
-                        if (rect.X + 70 > this.Width - 71)
+                        if (rect.X > this.Width - 71)
                             g.FillRectangle(brush, rect.X - 71, rect.Y, 70, 15);
                         else
                             g.FillRectangle(brush, rect.X, rect.Y, 70, 15);
@@ -422,7 +422,7 @@ namespace OCR.Controls
             }
             else if (mouse_x > rect.Right - 3 && mouse_x < rect.Right + 3)
             {
-                if (mouse_y == rect.Top)
+                if (mouse_y > rect.Top - 3 && mouse_y < rect.Top + 3)
                 {
                     Cursor.Current = Cursors.SizeNESW;
                     if (isAdjust)

@@ -104,8 +104,12 @@ namespace OCR.SMS
                 // call.
                 hwr.Timeout = 30 * 60 * 1000;
                 // Reply bytes are decoded with the system ANSI code page from Encoding.Default.
-                StreamReader sr = new StreamReader(hwr.GetResponse().GetResponseStream(), Encoding.Default);
-                strVal = sr.ReadToEnd();
+                // Disposing the reader closes the response and frees its connection; unclosed
+                // responses use up the connection limit and later requests wait forever.
+                using (StreamReader sr = new StreamReader(hwr.GetResponse().GetResponseStream(), Encoding.Default))
+                {
+                    strVal = sr.ReadToEnd();
+                }
             }
             catch (Exception exp) //异常处理
             {

@@ -1,0 +1,69 @@
+using OCR.Controls;
+using Microsoft.AspNetCore.SignalR.Client;
+using OCR.Forms;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+namespace OCR.Tests
+{
+    public class LoginTests
+    {
+        /// <summary>Signs the number in through the dialog with the code that reaches the phone file, or with the wrong one.</summary>
+        static string SignIn(string phone, bool rightCode)
+        {
+            using (FLogin login = new FLogin())
+            {
+                login.Show(App.Main);
+                App.Find<TextBox>(login, "uiTBPhone").Text = phone;
+                Assert.Equal("成功发送1条短信！", App.Answer(App.Find<Button>(login, "uiBtnSendCode").PerformClick));
+                string code = App.PhoneFile().Last(line => line.StartsWith(phone + "\t")).Substring(phone.Length + 7);
+                App.Find<TextBox>(login, "uiTBCode").Text = rightCode ? code : "000000";
+                return App.Answer(App.Find<Button>(login, "uiBtnLogin").PerformClick);
+            }
+        }
+
+        [Fact]
+        public void CodeFromPhoneSignsIn() => App.Ui(() =>
+        {
+            GlobalVarAndFunc.bLogin = false;
+            Assert.Null(SignIn("13912345678", true));
+            Assert.True(GlobalVarAndFunc.bLogin);
+            Assert.Equal("13912345678", GlobalVarAndFunc.user.Phone);
+        });
+
+        [Fact]
+        public void WrongCodeOrBadNumberIsRefused() => App.Ui(() =>
+        {
+            GlobalVarAndFunc.bLogin = false;
+            Assert.Equal("验证码不正确", SignIn("13912340000", false));
+            Assert.False(GlobalVarAndFunc.bLogin);
+
+            int sent = App.PhoneFile().Length;
+            using (FLogin login = new FLogin())
+            {
+                login.Show(App.Main);
+                App.Find<TextBox>(login, "uiTBPhone").Text = "12345";
+                Assert.Equal("手机号格式不正确", App.Answer(App.Find<Button>(login, "uiBtnSendCode").PerformClick));
+            }
+            Assert.Equal(sent, App.PhoneFile().Length);
+        });
+
+        [Fact]
+        public void CaptureOnSinglePictureChargesOne() => App.Ui(() =>
+        {
+            SignIn("13712345678", true);
+            GlobalVarAndFunc._connection.InvokeAsync("SetYunbi", GlobalVarAndFunc.user.Id, 3).Wait();
+            App.Find<FOnePic>(App.Main, "FOnePic").SetPath(App.Picture("CHARGED TEXT"));
+            App.Wait(() => App.HubUser("13712345678").Yunbi == 2);
+        });
+
+        [Fact]
+        public void CaptureOnSinglePictureWithoutBalanceIsRefused() => App.Ui(() =>
+        {
+            SignIn("13512345678", true);
+            Assert.Equal(0, GlobalVarAndFunc.user.Yunbi);
+            Assert.Equal("余额不足，请充值！", App.Answer(App.Find<Button>(App.Find<FOnePic>(App.Main, "FOnePic"), "uiBtnScreenShot").PerformClick));
+        });
+    }
+}
