@@ -5,6 +5,8 @@ using System.Reflection;
 using System.Web.Http.Controllers;
 using WebActivatorEx;
 
+[assembly: PreApplicationStartMethod(typeof(百度OCR.SwaggerConfig), "Register")]
+
 namespace 百度OCR
 {
     public class SwaggerConfig
