@@ -19,7 +19,7 @@ namespace Sunny.UI
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);
-            if (!ShowTitle || !AllowShowTitle || Padding.Top == 0) return;
+            if (!ShowTitle) return;
             e.Graphics.FillRectangle(Brushes.SteelBlue, 0, 0, Width, Padding.Top);
             TextRenderer.DrawText(e.Graphics, Text, Font, new Rectangle(8, 0, Width - 8, Padding.Top), Color.White,
                 TextFormatFlags.VerticalCenter | TextFormatFlags.Left);
@@ -50,12 +50,6 @@ namespace Sunny.UI
             int y = Height / 2;
             e.Graphics.DrawLine(Pens.SteelBlue, 0, y, x - 2, y);
             e.Graphics.DrawLine(Pens.SteelBlue, x + size.Width + 2, y, Width, y);
-        }
-
-        protected override void OnTextChanged(System.EventArgs e)
-        {
-            base.OnTextChanged(e);
-            Invalidate();
         }
     }
 
