@@ -6,13 +6,13 @@ set -e
 here=$(cd "$(dirname "$0")" && pwd)
 out=$here/out
 mkdir -p "$out"
+# Mono keeps trusted CAs by subject hash, so each new CA gets a subject of its own.
 if [ ! -f "$out/server.pem" ]; then
   openssl req -x509 -newkey rsa:2048 -nodes -days 30 -subj "/CN=Stand-in CA $(date +%s%N)" -keyout "$out/ca.key" -out "$out/ca.pem" 2>/dev/null
   openssl req -newkey rsa:2048 -nodes -subj "/CN=aip.baidubce.com" -keyout "$out/server.key" -out "$out/server.csr" 2>/dev/null
   printf 'subjectAltName=DNS:aip.baidubce.com\n' > "$out/san.ext"
   openssl x509 -req -days 30 -in "$out/server.csr" -CA "$out/ca.pem" -CAkey "$out/ca.key" -CAcreateserial -extfile "$out/san.ext" -out "$out/server.pem" 2>/dev/null
 fi
-# Mono keeps trusted CAs by subject hash, so each new CA gets a subject of its own.
 cert-sync --quiet --user "$out/ca.pem"
 dotnet build "$here/Hub" -o "$out/hub" > "$out/hub-build.log"
 export SMS_PHONE_FILE=$out/phone.txt

@@ -111,8 +111,11 @@ namespace OCR.Tests
             return path;
         }
 
-        public static string[] PhoneFile() =>
-            File.Exists(Environment.GetEnvironmentVariable("SMS_PHONE_FILE")) ? File.ReadAllLines(Environment.GetEnvironmentVariable("SMS_PHONE_FILE")) : new string[0];
+        public static string[] PhoneFile()
+        {
+            string file = Environment.GetEnvironmentVariable("SMS_PHONE_FILE");
+            return File.Exists(file) ? File.ReadAllLines(file) : new string[0];
+        }
 
         public static User HubUser(string phone) => GlobalVarAndFunc._connection.InvokeAsync<User>("Login", phone).Result;
     }
