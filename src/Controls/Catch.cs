@@ -56,10 +56,14 @@ namespace OCR.Controls
             SetICSEvent(true);
             // Hides the overlay before CopyFromScreen so the overlay itself is not in the capture.
             Hide();
+            // Covers the primary screen before the picture is taken, so the picture, the dimmed
+            // background and the frame all have the screen's size, whether or not a window manager
+            // has applied Maximized yet.
+            Bounds = Screen.PrimaryScreen.Bounds;
             //获取截屏图
             originBmp = new Bitmap(this.Width, this.Height);
-            // Copies from screen origin (0,0) at the form's size. Since the form is maximized and
-            // borderless, bitmap pixels line up with client coordinates.
+            // Copies from screen origin (0,0) at the form's size. Since the form covers the screen
+            // and is borderless, bitmap pixels line up with client coordinates.
             using (Graphics g = Graphics.FromImage(originBmp))
             {
                 g.CopyFromScreen(0, 0, 0, 0, this.Size);
@@ -356,9 +360,10 @@ namespace OCR.Controls
             {
                 Directory.CreateDirectory("SCreenShot");
             }
-            bmp.Save("SCreenShot\\截图" + FileName + ".png", ImageFormat.Png);
+            string path = Path.Combine("SCreenShot", "截图" + FileName + ".png");
+            bmp.Save(path, ImageFormat.Png);
 
-            SetImagePathEvent("SCreenShot\\截图" + FileName + ".png");
+            SetImagePathEvent(path);
             Close();
         }
 

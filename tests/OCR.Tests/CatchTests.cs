@@ -22,15 +22,17 @@ namespace OCR.Tests
             cat.SetICSEvent += new SetICS(states.Add);
             cat.SetImagePathEvent += new SetImagePath(p => path = p);
             cat.Show();
-            App.Call(cat, "Catch_MouseDown", cat, Left(10, 20));
-            App.Call(cat, "Catch_MouseMove", cat, Left(70, 60));
-            App.Call(cat, "Catch_MouseUp", cat, Left(70, 60));
+            // Beyond the overlay's designed client size of 284x261.
+            App.Call(cat, "Catch_MouseDown", cat, Left(300, 280));
+            App.Call(cat, "Catch_MouseMove", cat, Left(360, 320));
+            App.Call(cat, "Catch_MouseUp", cat, Left(360, 320));
 
-            Assert.StartsWith("SCreenShot\\截图", path);
-            using (Image image = Image.FromFile(path))
+            Assert.Contains(path, Directory.GetFiles("SCreenShot"));
+            using (Bitmap image = new Bitmap(path))
             {
                 Assert.Equal(ImageFormat.Png, image.RawFormat);
                 Assert.Equal(new Size(60, 40), image.Size);
+                Assert.Equal(255, image.GetPixel(59, 39).A);
             }
             Assert.Equal(new[] { true, false }, states);
         });
