@@ -24,21 +24,21 @@ namespace OCR.Forms
         public FMain()
         {
             InitializeComponent();
-            AddPage(new FOnePic());
-            AddPage(new FScreenshot());
         }
 
         /// <summary>
-        /// Shows a page form inside a tab; as a child form its ParentForm is this window.
+        /// Shows a page form inside a tab; as a child form its ParentForm is this window. Called
+        /// once this window exists, so the page's Load records its designed sizes before it fills
+        /// its tab.
         /// </summary>
         private void AddPage(UIPage page)
         {
             page.TopLevel = false;
-            page.FormBorderStyle = FormBorderStyle.None;
             TabPage tab = new TabPage(page.Text);
             tab.Controls.Add(page);
             tabPages.TabPages.Add(tab);
             page.Show();
+            page.Dock = DockStyle.Fill;
         }
 
         /// <summary>
@@ -64,6 +64,8 @@ namespace OCR.Forms
 
         private void FMain_Load(object sender, EventArgs e)
         {
+            AddPage(new FOnePic());
+            AddPage(new FScreenshot());
             ReadIni();
             GlobalVarAndFunc.OCR = new global::OCR.OCR.BaiduOCR();
             GlobalVarAndFunc._connection = new HubConnectionBuilder().WithUrl(GlobalVarAndFunc.hubUrl).Build();
@@ -126,6 +128,7 @@ namespace OCR.Forms
             // 
             // tabPages
             // 
+            tabPages.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
             tabPages.Location = new System.Drawing.Point(0, 50);
             tabPages.Name = "tabPages";
             tabPages.Size = new System.Drawing.Size(984, 540);

@@ -9,9 +9,14 @@ namespace Sunny.UI
     {
     }
 
-    /// <summary>A form shown as a page inside a window; with ShowTitle its Text is drawn as a band in the top padding.</summary>
+    /// <summary>A borderless form shown as a page inside a window; with ShowTitle its Text is drawn as a band in the top padding.</summary>
     public class UIPage : Form
     {
+        public UIPage()
+        {
+            FormBorderStyle = FormBorderStyle.None;
+        }
+
         public bool AllowShowTitle { get; set; }
         public bool ShowTitle { get; set; }
         public int Symbol { get; set; }
@@ -39,6 +44,11 @@ namespace Sunny.UI
     {
         public ContentAlignment TextAlign { get; set; } = ContentAlignment.MiddleLeft;
         public Rectangle ZoomScaleRect { get; set; }
+
+        public UILine()
+        {
+            ResizeRedraw = true;
+        }
 
         protected override void OnPaint(PaintEventArgs e)
         {

@@ -1,4 +1,5 @@
 using OCR.Controls;
+using System.Drawing;
 using System.Windows.Forms;
 using Xunit;
 
@@ -13,6 +14,22 @@ namespace OCR.Tests
             page.SetPath(App.Picture("HELLO OCR 2026"));
             Assert.Contains("HELLO OCR 2026", App.Find<RichTextBox>(page, "uiTBResult").Text);
             Assert.NotNull(App.Find<PictureBox>(page, "pbScreenShot").Image);
+        });
+
+        [Fact]
+        public void SinglePicturePageFollowsTheWindowInProportion() => App.Ui(() =>
+        {
+            FOnePic page = App.Find<FOnePic>(App.Main, "FOnePic");
+            Button save = App.Find<Button>(page, "uiSave");
+            Size before = page.Size, grow = new Size(300, 200);
+            App.Main.Size += grow;
+            Assert.Equal(before + grow, page.Size);
+            // 保存结果 is designed at (843, 442) with a size of 100x35 on a page of 970x500.
+            Assert.Equal(843.0 / 970, (double)save.Left / page.Width, 0.005);
+            Assert.Equal(100.0 / 970, (double)save.Width / page.Width, 0.005);
+            Assert.Equal(442.0 / 500, (double)save.Top / page.Height, 0.005);
+            Assert.Equal(35.0 / 500, (double)save.Height / page.Height, 0.005);
+            App.Main.Size -= grow;
         });
     }
 }
