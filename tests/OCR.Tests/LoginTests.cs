@@ -59,6 +59,23 @@ namespace OCR.Tests
         });
 
         [Fact]
+        public void ResultIsCopiedAndAnEmptyOneIsNotSaved() => App.Ui(() =>
+        {
+            SignIn("13612345678", true);
+            GlobalVarAndFunc._connection.InvokeAsync("SetYunbi", GlobalVarAndFunc.user.Id, 3).Wait();
+            SignIn("13612345678", true);
+            FOnePic page = App.Find<FOnePic>(App.Main, "FOnePic");
+            RichTextBox result = App.Find<RichTextBox>(page, "uiTBResult");
+            result.Text = "";
+            page.SetPath(App.Picture("COPY ME 5"));
+            App.Find<Button>(page, "uiResCopy").PerformClick();
+            Assert.Contains("COPY ME 5", Clipboard.GetText());
+
+            result.Text = "";
+            Assert.Equal("识别结构为空，请识别后保存！", App.Answer(App.Find<Button>(page, "uiSave").PerformClick));
+        });
+
+        [Fact]
         public void CaptureOnSinglePictureWithoutBalanceIsRefused() => App.Ui(() =>
         {
             SignIn("13512345678", true);

@@ -1,5 +1,7 @@
 using OCR.Controls;
+using OCR.Forms;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using Xunit;
 
@@ -14,6 +16,13 @@ namespace OCR.Tests
             page.SetPath(App.Picture("HELLO OCR 2026"));
             Assert.Contains("HELLO OCR 2026", App.Find<RichTextBox>(page, "uiTBResult").Text);
             Assert.NotNull(App.Find<PictureBox>(page, "pbScreenShot").Image);
+        });
+
+        [Fact]
+        public void HelpButtonOpensHelp() => App.Ui(() =>
+        {
+            App.Find<Button>(App.Main, "uiBtnHelp").PerformClick();
+            Application.OpenForms.OfType<FHelp>().Single().Close();
         });
 
         [Fact]
