@@ -46,6 +46,7 @@ namespace OCR
         //服务器
         public static string UidName = "";//授权用户
         public static string KeyMD5 = "";//密钥
+        public static string SMSConnectionString = "";//短信计数数据库连接
 
         public static string API_KEY = "";
         public static string SECRET_KEY = "";

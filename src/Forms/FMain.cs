@@ -58,6 +58,7 @@ namespace OCR.Forms
                     case "SECRET_KEY": GlobalVarAndFunc.SECRET_KEY = value; break;
                     case "UidName": GlobalVarAndFunc.UidName = value; break;
                     case "KeyMD5": GlobalVarAndFunc.KeyMD5 = value; break;
+                    case "SMSConnectionString": GlobalVarAndFunc.SMSConnectionString = value; break;
                 }
             }
         }

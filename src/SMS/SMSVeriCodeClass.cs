@@ -65,14 +65,15 @@ namespace OCR.SMS
 
             //请求变量
             string strUid = "Uid=";
-            // Every part after the first starts with '&'; values are appended as given, without
-            // URL encoding.
+            // Every part after the first starts with '&'; values are URL-encoded, so '&', '#' or
+            // '+' in them stays part of the value.
             string strKey = "&key=";
             string strSmsMob = "&smsMob=";
             string strSmsText = "&smsText=";
 
             //拼接短信请求字符串
-            strUrl = strUrl + strUid + UidName + strKey + KeyMD5 + strSmsMob + Phone + strSmsText + TextContent;
+            strUrl = strUrl + strUid + Uri.EscapeDataString(UidName) + strKey + Uri.EscapeDataString(KeyMD5)
+                + strSmsMob + Uri.EscapeDataString(Phone) + strSmsText + Uri.EscapeDataString(TextContent);
 
             //发送短信请求
             string strReturn = GetFromUrl(strUrl);
@@ -225,18 +226,20 @@ namespace OCR.SMS
         /// </summary>
         public static int ResetSendTimes(String IP)
         {
-            SqlConnection sqlcnn = new SqlConnection("server=db-host.example\\SQL2012;database=SMSVeriCode;uid=sa;pwd=<password>");
-            sqlcnn.Open();
-            String sqlcmd = "update tIP set SendSMSTimes=0 where IP=@IP";
-            SqlCommand cmd = new SqlCommand(sqlcmd, sqlcnn);
-            // A null address is sent as the empty string, so it only matches rows whose IP is
-            // empty.
-            cmd.Parameters.AddWithValue("@IP", IP ?? "");
-            // Returns the affected row count; zero means no row for this address exists, and none
-            // is created.
-            int n = cmd.ExecuteNonQuery();
+            using (SqlConnection sqlcnn = new SqlConnection(GlobalVarAndFunc.SMSConnectionString))
+            {
+                sqlcnn.Open();
+                String sqlcmd = "update tIP set SendSMSTimes=0 where IP=@IP";
+                SqlCommand cmd = new SqlCommand(sqlcmd, sqlcnn);
+                // A null address is sent as the empty string, so it only matches rows whose IP is
+                // empty.
+                cmd.Parameters.AddWithValue("@IP", IP ?? "");
+                // Returns the affected row count; zero means no row for this address exists, and
+                // none is created.
+                int n = cmd.ExecuteNonQuery();
 
-            return n;
+                return n;
+            }
         }
 
         /// <summary>
@@ -244,15 +247,17 @@ namespace OCR.SMS
         /// </summary>
         public static int UpdateSendTimes(String IP)
         {
-            SqlConnection sqlcnn = new SqlConnection("server=db-host.example\\SQL2012;database=SMSVeriCode;uid=sa;pwd=<password>");
-            sqlcnn.Open();
-            // The increment is done in SQL, so it is read and written in one statement.
-            String sqlcmd = "update tIP set SendSMSTimes = SendSMSTimes + 1 where IP=@IP";
-            SqlCommand cmd = new SqlCommand(sqlcmd, sqlcnn);
-            cmd.Parameters.AddWithValue("@IP", IP ?? "");
-            int n = cmd.ExecuteNonQuery();
+            using (SqlConnection sqlcnn = new SqlConnection(GlobalVarAndFunc.SMSConnectionString))
+            {
+                sqlcnn.Open();
+                // The increment is done in SQL, so it is read and written in one statement.
+                String sqlcmd = "update tIP set SendSMSTimes = SendSMSTimes + 1 where IP=@IP";
+                SqlCommand cmd = new SqlCommand(sqlcmd, sqlcnn);
+                cmd.Parameters.AddWithValue("@IP", IP ?? "");
+                int n = cmd.ExecuteNonQuery();
 
-            return n;
+                return n;
+            }
         }
 
         /// <summary>
@@ -260,14 +265,16 @@ namespace OCR.SMS
         /// </summary>
         public static int UpdateSMSCodeTime(String IP)
         {
-            SqlConnection sqlcnn = new SqlConnection("server=db-host.example\\SQL2012;database=SMSVeriCode;uid=sa;pwd=<password>");
-            sqlcnn.Open();
-            String sqlcmd = "update tIP set SMSVeriCodeTime=getdate() where IP=@IP";
-            SqlCommand cmd = new SqlCommand(sqlcmd, sqlcnn);
-            cmd.Parameters.AddWithValue("@IP", IP ?? "");
-            int n = cmd.ExecuteNonQuery();
+            using (SqlConnection sqlcnn = new SqlConnection(GlobalVarAndFunc.SMSConnectionString))
+            {
+                sqlcnn.Open();
+                String sqlcmd = "update tIP set SMSVeriCodeTime=getdate() where IP=@IP";
+                SqlCommand cmd = new SqlCommand(sqlcmd, sqlcnn);
+                cmd.Parameters.AddWithValue("@IP", IP ?? "");
+                int n = cmd.ExecuteNonQuery();
 
-            return n;
+                return n;
+            }
         }
 
 
