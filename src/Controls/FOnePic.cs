@@ -100,7 +100,19 @@ namespace OCR.Controls
                 uiTBResult.Text = "";
                 string path = ofDialog.FileName.ToString();
                 WriteTo(GlobalVarAndFunc.OCR.GeneralBasicDemo(path));
-                pictureBox1.Image = Image.FromFile(path);
+                // A file that is no picture is refused and not charged; the picture shown before
+                // stays until a new one has loaded, and is then released.
+                try
+                {
+                    Image previous = pictureBox1.Image;
+                    pictureBox1.Image = Image.FromFile(path);
+                    previous?.Dispose();
+                }
+                catch (Exception ex)
+                {
+                    UIMessageBox.Show("打开图片出错，出错原因：" + ex.Message);
+                    return;
+                }
                 // Sent after WriteTo has filled the box, so the recognised text goes with the
                 // charge. The task is not awaited; a failed call is not seen here and the local
                 // Yunbi is not lowered.
@@ -213,6 +225,7 @@ namespace OCR.Controls
             // Cleared before capture because SetPath appends and then sends the whole box text to
             // Consume.
             uiTBResult.Text = "";
+            pictureBox1.Image?.Dispose();
             pictureBox1.Image = null;
             pictureBox1.Refresh();
             ScreenShot();

@@ -96,7 +96,9 @@ namespace OCR.Controls
         public void SetPath(string path)
         {
             WriteTo(GlobalVarAndFunc.OCR.GeneralBasicDemo(path));
-            // Image.FromFile keeps the file open while the image is shown.
+            // Image.FromFile keeps the file open while the image is shown; the previous capture's
+            // is released first.
+            pbScreenShot.Image?.Dispose();
             pbScreenShot.Image = Image.FromFile(path);
         }
         /// <summary>

@@ -1,6 +1,8 @@
 using OCR.Controls;
 using Microsoft.AspNetCore.SignalR.Client;
 using OCR.Forms;
+using System;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Xunit;
@@ -20,6 +22,24 @@ namespace OCR.Tests
                 string code = App.PhoneFile().Last(line => line.StartsWith(phone + "\t")).Substring(phone.Length + 7);
                 App.Find<TextBox>(login, "uiTBCode").Text = rightCode ? code : "000000";
                 return App.Answer(App.Find<Button>(login, "uiBtnLogin").PerformClick);
+            }
+        }
+
+        /// <summary>Runs the action and answers its open-file dialog with the path, typed into File name, then Open.</summary>
+        static void Choose(string path, Action action)
+        {
+            using (Timer timer = new Timer { Interval = 100 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(form => form.Text == "Open");
+                    if (dialog == null) return;
+                    timer.Stop();
+                    dialog.Controls.OfType<ComboBox>().First(box => box.GetType() == typeof(ComboBox) && box.Text == "").Text = path;
+                    dialog.Controls.OfType<Button>().Single(button => button.Text == "Open").PerformClick();
+                };
+                timer.Start();
+                action();
             }
         }
 
@@ -56,6 +76,23 @@ namespace OCR.Tests
             GlobalVarAndFunc._connection.InvokeAsync("SetYunbi", GlobalVarAndFunc.user.Id, 3).Wait();
             App.Find<FOnePic>(App.Main, "FOnePic").SetPath(App.Picture("CHARGED TEXT"));
             App.Wait(() => App.HubUser("13712345678").Yunbi == 2);
+        });
+
+        [Fact]
+        public void ChosenPictureIsReadAndChargedAndOtherFilesAreRefused() => App.Ui(() =>
+        {
+            SignIn("13412345678", true);
+            GlobalVarAndFunc._connection.InvokeAsync("SetYunbi", GlobalVarAndFunc.user.Id, 3).Wait();
+            SignIn("13412345678", true);
+            FOnePic page = App.Find<FOnePic>(App.Main, "FOnePic");
+            Button recognize = App.Find<Button>(page, "uiRecognize");
+            Choose(App.Picture("CHOSEN 9"), recognize.PerformClick);
+            Assert.Contains("CHOSEN 9", App.Find<RichTextBox>(page, "uiTBResult").Text);
+            App.Wait(() => App.HubUser("13412345678").Yunbi == 2);
+
+            string notes = Path.GetTempFileName();
+            File.WriteAllText(notes, "no picture");
+            Assert.StartsWith("打开图片出错", App.Answer(() => Choose(notes, recognize.PerformClick)));
         });
 
         [Fact]
