@@ -25,6 +25,14 @@ namespace OCR.Tests
             }
         }
 
+        /// <summary>Gives the user the balance on the hub, then signs in again so that the program holds it.</summary>
+        static void SignInWithYunbi(string phone, int yunbi)
+        {
+            SignIn(phone, true);
+            GlobalVarAndFunc._connection.InvokeAsync("SetYunbi", GlobalVarAndFunc.user.Id, yunbi).Wait();
+            SignIn(phone, true);
+        }
+
         /// <summary>Runs the action and answers its open-file dialog with the path, typed into File name, then Open.</summary>
         static void Choose(string path, Action action)
         {
@@ -81,9 +89,7 @@ namespace OCR.Tests
         [Fact]
         public void ChosenPictureIsReadAndChargedAndOtherFilesAreRefused() => App.Ui(() =>
         {
-            SignIn("13412345678", true);
-            GlobalVarAndFunc._connection.InvokeAsync("SetYunbi", GlobalVarAndFunc.user.Id, 3).Wait();
-            SignIn("13412345678", true);
+            SignInWithYunbi("13412345678", 3);
             FOnePic page = App.Find<FOnePic>(App.Main, "FOnePic");
             Button recognize = App.Find<Button>(page, "uiRecognize");
             Choose(App.Picture("CHOSEN 9"), recognize.PerformClick);
@@ -98,9 +104,7 @@ namespace OCR.Tests
         [Fact]
         public void ResultIsCopiedAndAnEmptyOneIsNotSaved() => App.Ui(() =>
         {
-            SignIn("13612345678", true);
-            GlobalVarAndFunc._connection.InvokeAsync("SetYunbi", GlobalVarAndFunc.user.Id, 3).Wait();
-            SignIn("13612345678", true);
+            SignInWithYunbi("13612345678", 3);
             FOnePic page = App.Find<FOnePic>(App.Main, "FOnePic");
             RichTextBox result = App.Find<RichTextBox>(page, "uiTBResult");
             result.Text = "";
