@@ -32,15 +32,12 @@ namespace OCR.Controls
         bool isCatched;
         bool isAdjust;
         System.Drawing.Rectangle rect;
-        public delegate void SetICS(bool ISC);
 
         [Description("设置终端是否在截图状态")]
-        public event global::OCR.Controls.SetICS SetICSEvent;
-
-        public delegate void SetImagePath(string ImagePath);
+        public event SetICS SetICSEvent;
 
         [Description("设置OCR识别的图片路径")]
-        public event global::OCR.Controls.SetImagePath SetImagePathEvent;
+        public event SetImagePath SetImagePathEvent;
 
         public Catch()
         {
