@@ -72,7 +72,7 @@ namespace OCR.Controls
             ASC.ControlAutoSize(this);
         }
 
-        private void OpenPicTecongize()
+        private void OpenPicRecognize()
         {
             if (!GlobalVarAndFunc.bLogin)
             {
@@ -122,7 +122,7 @@ namespace OCR.Controls
 
         private void uiRecognize_Click(object sender, EventArgs e)
         {
-            OpenPicTecongize();
+            OpenPicRecognize();
         }
 
         private void uiSave_Click(object sender, EventArgs e)
@@ -278,7 +278,7 @@ namespace OCR.Controls
 
         private void pictureBox1_DoubleClick(object sender, EventArgs e)
         {
-            OpenPicTecongize();
+            OpenPicRecognize();
         }
 
         /// <summary>
