@@ -1,5 +1,6 @@
+using Microsoft.AspNetCore.SignalR.Client;
+using OCR.OCR;
 using System;
-using OCR;
 
 namespace OCR
 {
@@ -9,7 +10,7 @@ namespace OCR
     public static class GlobalVarAndFunc
     {
        
-        public static global::Microsoft.AspNetCore.SignalR.Client.HubConnection _connection;
+        public static HubConnection _connection;
 
         public static User user = new User();//当前用户
 
@@ -53,6 +54,6 @@ namespace OCR
         /// <summary>
         /// This stays null until the client is created, so callers must check it first.
         /// </summary>
-        public static global::OCR.OCR.BaiduOCR OCR = null;
+        public static BaiduOCR OCR = null;
     }
 }

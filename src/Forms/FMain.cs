@@ -1,6 +1,7 @@
 using Microsoft.AspNetCore.SignalR.Client;
 
 using OCR.Controls;
+using OCR.OCR;
 
 using Sunny.UI;
 
@@ -68,7 +69,7 @@ namespace OCR.Forms
             AddPage(new FOnePic());
             AddPage(new FScreenshot());
             ReadIni();
-            GlobalVarAndFunc.OCR = new global::OCR.OCR.BaiduOCR();
+            GlobalVarAndFunc.OCR = new BaiduOCR();
             GlobalVarAndFunc._connection = new HubConnectionBuilder().WithUrl(GlobalVarAndFunc.hubUrl).Build();
             GlobalVarAndFunc._connection.StartAsync();
         }
