@@ -98,7 +98,7 @@ namespace OCR.Controls
             {
                 // Cleared first so the Consume call below sends only this picture's text.
                 uiTBResult.Text = "";
-                string path = ofDialog.FileName.ToString();
+                string path = ofDialog.FileName;
                 WriteTo(GlobalVarAndFunc.OCR.GeneralBasicDemo(path));
                 // A file that is no picture is refused and not charged; the picture shown before
                 // stays until a new one has loaded, and is then released.
@@ -166,7 +166,7 @@ namespace OCR.Controls
                     // 获取⽤户在TextBox控件中输⼊的信息
 
                     // Encoding类：表示字符编码，该类提供了常⽤字符编码的实现
-                    byte[] m_TextBoxContent = System.Text.Encoding.Default.GetBytes(uiTBResult.Text.ToString().Trim());
+                    byte[] m_TextBoxContent = System.Text.Encoding.Default.GetBytes(uiTBResult.Text.Trim());
 
                     m_FileStream.Write(m_TextBoxContent, 0, m_TextBoxContent.Length);
                 }

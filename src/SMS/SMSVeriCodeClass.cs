@@ -89,16 +89,14 @@ namespace OCR.SMS
             string strVal = null;
              
             // Null or whitespace-only input returns null without making a request.
-            if (url == null || url.Trim().ToString() == "")
+            if (url == null || url.Trim() == "")
             {
                 return strVal;
             }
 
-            string targeturl = url.ToString();
-
             try
             {
-                HttpWebRequest hwr = (HttpWebRequest)WebRequest.Create(targeturl);
+                HttpWebRequest hwr = (HttpWebRequest)WebRequest.Create(url);
                 hwr.UserAgent = "Mozilla/4.0 (compatible; MSIE 6.0; Windows NT 5.1)";
                 hwr.Method = "GET";
                 // The timeout is in milliseconds, so this waits up to 30 minutes on a blocking
